@@ -87,6 +87,7 @@ namespace VelmeLia.Example
 			Engine.Frame();
 			Engine.Run(seconds);
 			Input.SetKey(key, false);
+			Engine.Frame();
 		}
 
 		public static void Touch(float x, float seconds)
@@ -121,10 +122,10 @@ namespace VelmeLia.Example
 			Engine.Frame();
 		}
 
-		/// <summary>The player's collider enters the trigger of that name.</summary>
+		/// <summary>The player's collider enters the trigger of that name, looked for under "Level" first.</summary>
 		public static void Enter(string name)
 		{
-			GameObject go = Find(name);
+			GameObject go = GameObject.Find("Level/" + name) ?? Find(name);
 			if (go == null)
 				return;
 			go.SendMessage("OnTriggerEnter", ValmebexPlayer.Instance.GetComponent<Collider>());
@@ -142,6 +143,8 @@ namespace VelmeLia.Example
 		static void Show(Transform t, string indent)
 		{
 			string line = indent + t.name + (t.gameObject.activeSelf ? "" : " (inactive)") + " at " + t.position;
+			if (t.eulerAngles.magnitude > 0)
+				line += " rotation " + t.eulerAngles;
 			Rigidbody body = t.GetComponent<Rigidbody>();
 			if (body != null)
 				line += " velocity " + body.velocity;
@@ -152,6 +155,9 @@ namespace VelmeLia.Example
 				line += " sprite \"" + ((UISprite)widget).spriteName + "\"";
 			if (widget is UILabel)
 				line += " text \"" + ((UILabel)widget).text + "\"";
+			UIToggle toggle = t.GetComponent<UIToggle>();
+			if (toggle != null)
+				line += " value " + toggle.value;
 			Console.WriteLine(line);
 			foreach (Transform child in t.GetComponentsInChildren<Transform>(true).Where(c => c.parent == t))
 				Show(child, indent + "  ");

@@ -163,7 +163,7 @@ namespace VelmeLia.Example
 			Add<UISprite>("AccelerateButton", hud.transform).tag = "AccelerateButton";
 			for (int i = 1; i <= 5; i++)
 				Make("Boost" + i, hud.transform).tag = "BoostIcon";
-			Button("Pause", hud.transform, () => menu.GotoPanel(pause), player.PauseRace);
+			Button("PauseButton", hud.transform, () => menu.GotoPanel(pause), player.PauseRace);
 			Button("Resume", pause.transform, () => menu.GotoPanel(hud), player.ResumeRace);
 			Button("Quit", pause.transform, game.ExitToLevelOverview);
 		}

@@ -851,6 +851,7 @@ namespace VelmeLia
 		public void SetEngineSettings(int value)
 		{
 			this._ValmebexPlayer.engineType = value;
+			UpdateBoostIcons();
 		}
 
 		/// <summary>

@@ -8,7 +8,20 @@ namespace UnityEngine
 	{
 		public Vector3 velocity { get; set; }
 		public Vector3 angularVelocity { get; set; }
-		public bool isKinematic { get; set; }
+		bool kinematic;
+
+		/// <summary>A kinematic body is moved by nothing, and its velocity reads zero.</summary>
+		public bool isKinematic
+		{
+			get { return kinematic; }
+			set
+			{
+				kinematic = value;
+				if (value)
+					velocity = angularVelocity = Vector3.zero;
+			}
+		}
+
 		public Vector3 centerOfMass { get; set; }
 		public void AddForce(Vector3 force) { velocity += force * 0.02f; }
 		public void AddTorque(Vector3 torque) { angularVelocity += torque * 0.02f; }
