@@ -40,6 +40,7 @@ namespace VelmeLia.Tests
 		public void Dispose()
 		{
 			Console.SetOut(console);
+			Assert.DoesNotContain("Error: ", Log);
 		}
 	}
 }

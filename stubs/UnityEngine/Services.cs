@@ -91,9 +91,7 @@ namespace UnityEngine
 		}
 
 		public static int GetInt(string key, int defaultValue = 0) { int v; return Values.TryGetValue(key, out v) ? v : defaultValue; }
-		public static bool HasKey(string key) { return Values.ContainsKey(key); }
 		public static void SetInt(string key, int value) { Values[key] = value; }
-		public static void DeleteAll() { Values.Clear(); }
 		public static void Save() { File.WriteAllLines(Path, Values.Select(p => p.Key + "=" + p.Value)); }
 		internal static void Drop() { values = null; }
 	}

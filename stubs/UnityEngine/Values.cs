@@ -48,7 +48,7 @@ namespace UnityEngine
 
 	public enum KeyCode { Escape, LeftArrow, RightArrow, X, Z }
 	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
-	public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
+	public enum SendMessageOptions { DontRequireReceiver }
 
 	public struct Touch
 	{
@@ -59,7 +59,7 @@ namespace UnityEngine
 
 	public static class Mathf
 	{
-		public const float PI = (float)Math.PI;
+		internal const float PI = (float)Math.PI;
 		public static float Clamp01(float v) { return v < 0 ? 0 : v > 1 ? 1 : v; }
 		public static float Lerp(float a, float b, float t) { return a + (b - a) * Clamp01(t); }
 		public static float Sign(float f) { return f >= 0 ? 1 : -1; }
