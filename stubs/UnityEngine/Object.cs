@@ -34,7 +34,7 @@ namespace UnityEngine
 
 		public static T FindObjectOfType<T>() where T : Object
 		{
-			return Engine.All<T>().FirstOrDefault();
+			return Engine.components.OfType<T>().FirstOrDefault(c => ((Component)(Object)c).gameObject.activeInHierarchy);
 		}
 	}
 
