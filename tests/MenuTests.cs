@@ -18,12 +18,17 @@ namespace VelmeLia.Tests
 				Engine.Frame();
 		}
 
-		/// <summary>From the main menu: launches Green1 and runs until the race starts.</summary>
-		public static void RaceGreen1()
+		/// <summary>From the main menu: opens Green's level and presses Launch.</summary>
+		public static void Launch(int level = 1)
 		{
 			Host.Click("World1");
-			Host.Click("Level1/Button");
+			Host.Click("Level" + level + "/Button");
 			Host.Click("Launch");
+		}
+
+		public static void RaceGreen1()
+		{
+			Launch();
 			Until(() => Shown("InGameHUD"));
 		}
 	}

@@ -14,9 +14,7 @@ namespace VelmeLia.Tests
 			for (int world = 1; world <= engine; world++)
 				GameData.worlds[world].isUnlocked = true;
 			Host.Click("Story0/Continue");
-			Host.Click("World1");
-			Host.Click("Level" + level + "/Button");
-			Host.Click("Launch");
+			Ui.Launch(level);
 		}
 
 		static void Race(int engine = 0, int level = 1)
