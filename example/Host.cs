@@ -3,6 +3,7 @@ namespace VelmeLia.Example
 	using System;
 	using System.Globalization;
 	using System.Linq;
+	using System.Reflection;
 	using UnityEngine;
 
 	/// <summary>
@@ -49,6 +50,7 @@ namespace VelmeLia.Example
 					case "tilt": Input.acceleration = new Vector3(Number(arg), -1, 0); Engine.Frame(); return;
 					case "ground": Ground(arg == "1"); return;
 					case "enter": Enter(arg); return;
+					case "crash": ValmebexPlayer.Instance.SendMessage("OnCrashWithBreakable"); Engine.Frame(); return;
 					case "show": Show(arg); return;
 				}
 				Console.WriteLine("unknown command: " + words[0]);
@@ -132,7 +134,7 @@ namespace VelmeLia.Example
 			Engine.Frame();
 		}
 
-		/// <summary>Prints the object and its children: active, position, velocity and what each widget shows.</summary>
+		/// <summary>Prints the object and its children: active, position, velocity, wheels, sounds and what each widget shows.</summary>
 		public static void Show(string name)
 		{
 			GameObject go = Find(name);
@@ -147,10 +149,18 @@ namespace VelmeLia.Example
 				line += " rotation " + t.eulerAngles;
 			Rigidbody body = t.GetComponent<Rigidbody>();
 			if (body != null)
-				line += " velocity " + body.velocity;
+				line += " velocity " + body.velocity + " angular " + body.angularVelocity;
+			WheelCollider wheel = t.GetComponent<WheelCollider>();
+			if (wheel != null)
+				line += " motor " + wheel.motorTorque.ToString("0.##", CultureInfo.InvariantCulture) + " brake " + wheel.brakeTorque.ToString("0.##", CultureInfo.InvariantCulture);
+			SoundGroupVariation sound = t.GetComponent<SoundGroupVariation>();
+			if (sound != null)
+				line += " volume " + ((float)typeof(SoundGroupVariation).GetField("volume", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(sound)).ToString("0.##", CultureInfo.InvariantCulture)
+					+ " pitch " + sound.audio.pitch.ToString("0.##", CultureInfo.InvariantCulture);
 			UIWidget widget = t.GetComponent<UIWidget>();
 			if (widget != null)
-				line += (widget.enabled ? "" : " hidden") + " alpha " + widget.alpha.ToString("0.##", CultureInfo.InvariantCulture) + " depth " + widget.depth;
+				line += (widget.enabled ? "" : " hidden") + " alpha " + widget.alpha.ToString("0.##", CultureInfo.InvariantCulture) + " depth " + widget.depth
+					+ (widget.height != 0 ? " height " + widget.height : "");
 			if (widget is UISprite)
 				line += " sprite \"" + ((UISprite)widget).spriteName + "\"";
 			if (widget is UILabel)

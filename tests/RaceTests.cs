@@ -248,7 +248,7 @@ namespace VelmeLia.Tests
 		{
 			Race();
 			Car.rigidbody.velocity = new Vector3(30, -10, 0);
-			Car.SendMessage("OnCrashWithBreakable");
+			Host.Do("crash");
 			Assert.Equal(3, Car.rigidbody.velocity.x, 3);
 			Assert.Equal(-10, Car.rigidbody.velocity.y);
 		}
