@@ -135,7 +135,7 @@ namespace VelmeLia.Tests
 			Assert.Equal(0.9f, ValmebexPlayer.Instance.LaunchPowerScale);
 			Host.Click("ExitSign");
 			Assert.True(Ui.Shown("Launcher"));
-			Assert.True(RotateCarManager.Instance.cars[0].transform.localPosition.z > 10);
+			Assert.InRange(RotateCarManager.Instance.cars[0].transform.localPosition.z, 10, 25);
 			Ui.Until(() => GameObject.Find("Level") != null);
 			Assert.Equal(1, GameObject.Find("FadeSprite").GetComponent<UISprite>().alpha);
 			Ui.Until(() => Ui.Shown("InGameHUD"));

@@ -110,7 +110,7 @@ namespace VelmeLia
 			{
 				MoveMeter();
 			}
-			else
+			else if(noReturn == false)
 			{
 				// Once the press is taken, the exit sign is ignored so the player cannot leave in
 				// the middle of a launch.
@@ -132,8 +132,6 @@ namespace VelmeLia
 					ValmebexPlayer.Instance.LaunchPowerScale = scale;
 				}
 				
-				// This runs on every FixedUpdate until isLaunching is set, so several LaunchCar
-				// coroutines can run at the same time.
 				StartCoroutine(LaunchCar());
 			}
 			
