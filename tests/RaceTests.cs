@@ -20,7 +20,7 @@ namespace VelmeLia.Tests
 		static void Race(int engine = 0, int level = 1)
 		{
 			Launch(engine, level);
-			Engine.Run(4);
+			Engine.Run(12);
 		}
 
 		static bool Shown(string name)
