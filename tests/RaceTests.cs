@@ -190,6 +190,7 @@ namespace VelmeLia.Tests
 			Race();
 			Host.Enter("FallCollider");
 			Assert.False(Car.enabled);
+			MenuManager.Instance.StartLevel();
 			Engine.Run(2);
 			Assert.Equal(2, Regex.Matches(Log, "Loading level Green1").Count);
 			Assert.True(Car.enabled);

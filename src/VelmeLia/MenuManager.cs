@@ -31,6 +31,7 @@ namespace VelmeLia
 		
 		private MenuPanel[] panels;
 		private MenuPanel currentPanel;
+		private bool levelStarting = false;
 		
 		public List<string> levelNames = new List<string>();
 
@@ -190,8 +191,8 @@ namespace VelmeLia
 		//This is for doing black fade out and loading in the new level.
 		public void StartLevel()
 		{
-			// A level already loading blocks a second StartLevel.
-			if(Application.isLoadingLevel == true)
+			// A level already fading out or loading blocks a second StartLevel.
+			if(Application.isLoadingLevel == true || levelStarting == true)
 				return;
 			//trying to play a locked level, DO NOT ALLOW THIS!
 			if(GameData.worlds[GameData.CurrentWorld].levels[GameData.CurrentLevel].isUnlocked == false)
@@ -199,6 +200,7 @@ namespace VelmeLia
 			
 			GameData.UnlockedSticker = false;
 				
+			levelStarting = true;
 			// Levels are listed 5 per world. Example: world 2, level 3 gives levelNames[13].
 			StartCoroutine(LoadAndStartLevel(levelNames[GameData.CurrentWorld * 5 + GameData.CurrentLevel]));
 		}
@@ -232,6 +234,7 @@ namespace VelmeLia
 			// The level is added to the open menu scene, so the menu objects stay loaded.
 			AsyncOperation op = Application.LoadLevelAdditiveAsync(levelName);
 			yield return op;
+			levelStarting = false;
 			
 			// find the GeneralTest object and destroy it
 			GameObject general = GameObject.Find("GeneralTest");
