@@ -90,6 +90,7 @@ namespace VelmeLia.Tests
 			Assert.Equal("32:00", Ui.Text("Level1/Silver/Label"));
 			Assert.Equal(new[] { "flower", "no_engine", "no_flower", "engine" }, new[] { "Level1/Flower", "Level1/Engine", "Level2/Flower", "Level2/Engine" }.Select(Ui.Sprite));
 			Assert.Equal(new[] { false, false, true }, new[] { 1, 2, 3 }.Select(i => GameObject.Find("Level" + i + "/BlockingSprite").GetComponent<UISprite>().enabled));
+			Assert.Equal(new[] { 30, 31, 32, 20 }, new[] { "Level1", "Level1/Window", "Level1/Flower", "Level2" }.Select(p => GameObject.Find(p).GetComponent<UIWidget>().depth));
 			Host.Click("Level3/Button");
 			Engine.Run(1);
 			Assert.Equal(2, GameData.CurrentLevel);

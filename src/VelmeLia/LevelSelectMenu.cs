@@ -264,7 +264,7 @@ namespace VelmeLia
 					{ 
 						widg.depth = depth+3;
 					}
-					else
+					else if(widg != levelPanels[i])
 					{
 						widg.depth = depth+2;
 					}
