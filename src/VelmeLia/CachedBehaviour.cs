@@ -37,7 +37,7 @@ namespace VelmeLia
     public new Collider2D collider2D { get { if (!_collider2D && this != null) { _collider2D = base.collider2D; } return _collider2D; } }
     public new ConstantForce constantForce { get { if (!_constantForce && this != null) { _constantForce = base.constantForce; } return _constantForce; } }
     public new GUIText guiText { get { if (!_guiText && this != null) { _guiText = base.guiText; } return _guiText; } }
-    public new GUIText guiTexture { get { if (!_guiTexture && this != null) { _guiTexture = base.guiTexture; } return null; } }
+    public new GUITexture guiTexture { get { if (!_guiTexture && this != null) { _guiTexture = base.guiTexture; } return _guiTexture; } }
     /// <summary>
     /// This uses GetComponent on the GameObject. It gives the same caching rules as the
     /// base-property getters above.
