@@ -124,6 +124,8 @@ namespace VelmeLia.Tests
 		public void FlowerIsShownInTheLevelSelectAndAwardsPrimer()
 		{
 			Race();
+			Flower flower = Object.FindObjectOfType<Flower>();
+			Assert.Same(flower.flower, flower.GetComponent<MeshRenderer>().material.mainTexture);
 			Host.Enter("Flower");
 			Assert.True(GameData.worlds[0].levels[0].flowerUnlocked);
 			Host.Click("InGameHUD/PauseButton");

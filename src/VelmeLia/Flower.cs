@@ -12,7 +12,7 @@ namespace VelmeLia
 		protected override void Start()
 		{
 			base.Start();
-			this.renderer.material.SetTexture(0, this.flower);
+			this.renderer.material.mainTexture = this.flower;
 		}
 
 		protected override void OnTriggerEnter(Collider c)

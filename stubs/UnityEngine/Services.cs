@@ -154,8 +154,7 @@ namespace UnityEngine
 
 	public class Material : Object
 	{
-		internal readonly Dictionary<int, Texture> textures = new Dictionary<int, Texture>();
-		public void SetTexture(int nameID, Texture value) { textures[nameID] = value; }
+		public Texture mainTexture { get; set; }
 	}
 
 	public class Renderer : Component
