@@ -82,7 +82,7 @@ namespace VelmeLia
       //move far
       Vector3 f_targetPos = player.transform.position + farTransformOffset;
       Vector3 f_pos = Vector3.Lerp(farTransform.position, f_targetPos, smoothing * Time.deltaTime);
-      farTransform.position = f_targetPos;
+      farTransform.position = f_pos;
       
       //set transform
       float step = Mathf.Clamp01(player.rigidbody.velocity.magnitude / farVelocity);
