@@ -42,7 +42,7 @@ namespace VelmeLia
     /// This uses GetComponent on the GameObject. It gives the same caching rules as the
     /// base-property getters above.
     /// </summary>
-    public new HingeJoint hingeJoint { get { if (!_hingeJoint && this != null) { var component = gameObject.GetComponent<HingeJoint>(); _hingeJoint = component; } return _hingeJoint; } }
+    public new HingeJoint hingeJoint { get { if (!_hingeJoint && this != null) { _hingeJoint = gameObject.GetComponent<HingeJoint>(); } return _hingeJoint; } }
     public new Light light { get { if (!_light && this != null) { _light = base.light; } return _light; } }
     public new NetworkView networkView { get { if (!_networkView && this != null) { _networkView = base.networkView; } return _networkView; } }
     public new ParticleEmitter particleEmitter { get { if (!_particleEmitter && this != null) { _particleEmitter = base.particleEmitter; } return _particleEmitter; } }
@@ -51,16 +51,16 @@ namespace VelmeLia
     public new Rigidbody rigidbody { get { if (!_rigidbody && this != null) { _rigidbody = base.rigidbody; } return _rigidbody; } }
     public new Rigidbody2D rigidbody2D { get { if (!_rigidbody2D && this != null) { _rigidbody2D = base.rigidbody2D; } return _rigidbody2D; } }
     public new Transform transform { get { if (!_transform && this != null) { _transform = base.transform; } return _transform; } }
-    protected BoxCollider2D boxCollider2D { get { if (!_boxCollider2D && this != null) { var component = gameObject.GetComponent<BoxCollider2D>(); _boxCollider2D = component; } return _boxCollider2D; } }
-    protected CharacterController characterController { get { if (!_characterController && this != null) { var component = gameObject.GetComponent<CharacterController>(); _characterController = component; } return _characterController; } }
-    protected ConfigurableJoint configurableJoint { get { if (_configurableJoint == null) { var component = GetComponent<ConfigurableJoint>(); _configurableJoint = component; } return _configurableJoint; } }
-    protected FixedJoint fixedJoint { get { if (!_fixedJoint && this != null) { var component = gameObject.GetComponent<FixedJoint>(); _fixedJoint = component; } return _fixedJoint; } }
-    protected LineRenderer lineRenderer { get { if (!_lineRenderer && this != null) { var component = gameObject.GetComponent<LineRenderer>(); _lineRenderer = component; } return _lineRenderer; } }
-    protected MeshFilter meshFilter { get { if (!_meshFilter && this != null) { var component = gameObject.GetComponent<MeshFilter>(); _meshFilter = component; } return _meshFilter; } }
-    protected MeshRenderer meshRenderer { get { if (!_meshRenderer && this != null) { var component = gameObject.GetComponent<MeshRenderer>(); _meshRenderer = component; } return _meshRenderer; } }
-    protected NavMeshAgent navMeshAgent { get { if (!_navMeshAgent && this != null) { var component = gameObject.GetComponent<NavMeshAgent>(); _navMeshAgent = component; } return _navMeshAgent; } }
-    protected SphereCollider sphereCollider { get { if (!_sphereCollider && this != null) { var component = gameObject.GetComponent<SphereCollider>(); _sphereCollider = component; } return _sphereCollider; } }
-    protected WheelCollider wheelCollider { get { if (!_wheelCollider && this != null) { var component = gameObject.GetComponent<WheelCollider>(); _wheelCollider = component; } return _wheelCollider; } }
+    protected BoxCollider2D boxCollider2D { get { if (!_boxCollider2D && this != null) { _boxCollider2D = gameObject.GetComponent<BoxCollider2D>(); } return _boxCollider2D; } }
+    protected CharacterController characterController { get { if (!_characterController && this != null) { _characterController = gameObject.GetComponent<CharacterController>(); } return _characterController; } }
+    protected ConfigurableJoint configurableJoint { get { if (_configurableJoint == null) { _configurableJoint = GetComponent<ConfigurableJoint>(); } return _configurableJoint; } }
+    protected FixedJoint fixedJoint { get { if (!_fixedJoint && this != null) { _fixedJoint = gameObject.GetComponent<FixedJoint>(); } return _fixedJoint; } }
+    protected LineRenderer lineRenderer { get { if (!_lineRenderer && this != null) { _lineRenderer = gameObject.GetComponent<LineRenderer>(); } return _lineRenderer; } }
+    protected MeshFilter meshFilter { get { if (!_meshFilter && this != null) { _meshFilter = gameObject.GetComponent<MeshFilter>(); } return _meshFilter; } }
+    protected MeshRenderer meshRenderer { get { if (!_meshRenderer && this != null) { _meshRenderer = gameObject.GetComponent<MeshRenderer>(); } return _meshRenderer; } }
+    protected NavMeshAgent navMeshAgent { get { if (!_navMeshAgent && this != null) { _navMeshAgent = gameObject.GetComponent<NavMeshAgent>(); } return _navMeshAgent; } }
+    protected SphereCollider sphereCollider { get { if (!_sphereCollider && this != null) { _sphereCollider = gameObject.GetComponent<SphereCollider>(); } return _sphereCollider; } }
+    protected WheelCollider wheelCollider { get { if (!_wheelCollider && this != null) { _wheelCollider = gameObject.GetComponent<WheelCollider>(); } return _wheelCollider; } }
     private BoxCollider2D _boxCollider2D;
     private CharacterController _characterController;
     private ConfigurableJoint _configurableJoint;
