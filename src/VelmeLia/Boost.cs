@@ -2,9 +2,9 @@ using UnityEngine;
 
 namespace VelmeLia
 {
-  public class Boost : VelmeLia.SceneBehaviour
+  public class Boost : SceneBehaviour
   {
-    public UnityEngine.GameObject ExplosionPrefab;
+    public GameObject ExplosionPrefab;
 
     protected override void OnTriggerEnter(Collider c)
     {

@@ -7,7 +7,7 @@ namespace VelmeLia
   /// scene to find.
   /// </summary>
   [ExecuteInEditMode]
-  public class CameraBehaviour : VelmeLia.SceneBehaviour
+  public class CameraBehaviour : SceneBehaviour
   {
     [System.Serializable]
     private class Options

@@ -1,7 +1,6 @@
 namespace VelmeLia
 {
 	using UnityEngine;
-	using VelmeLia;
 	
 	[RequireComponent(typeof(SwipeDetector))]
 	public class MainMenu : MenuPanel

@@ -21,7 +21,7 @@ namespace VelmeLia
     /// </summary>
     protected bool isQuitting;
     public int ownerIndex { get { return _SceneBehaviour.ownerIndex; } set { _SceneBehaviour.ownerIndex = value; } }
-    public virtual void TakeDamage(VelmeLia.SceneBehaviour other, float damage) { }
+    public virtual void TakeDamage(SceneBehaviour other, float damage) { }
     protected virtual void Awake() { }
     protected void Destroy() { GameObject.Destroy(gameObject); }
     protected virtual void FixedUpdate() { }
