@@ -118,7 +118,7 @@ namespace VelmeLia
 				
 				// The power is how much of the meter has drained. Example: max 200 and height 50
 				// give (200-50)/200 = 0.75.
-				float scale = (float)(powerMaxHeight - powerSprite.height)/(float)powerMaxHeight;
+				float scale = (float)(powerMaxHeight - powerSprite.height)/powerMaxHeight;
 				if(scale > 0.9f)
 				{
 					ValmebexPlayer.Instance.LaunchPowerScale = 0.9f;

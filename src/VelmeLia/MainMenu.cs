@@ -158,12 +158,12 @@ namespace VelmeLia
 					else
 						direction -= worldsActive; // wrapping around, invert direction
 				}
-				float sign = Mathf.Sign((float)direction) ;
+				float sign = Mathf.Sign(direction) ;
 				float percent = (time / maxTime); // 0.0 - 1.0
 				
 				// The switch happens after one world's share of the cycle; the carousel is then
 				// drawn again from the new centre.
-				if(percent >= (1.0f / (float) worldsActive))  // if percent has reached one world's share, set the GameData.CurrentWorld to nextWorld
+				if(percent >= (1.0f / worldsActive))  // if percent has reached one world's share, set the GameData.CurrentWorld to nextWorld
 				{
 					percent = 0;
 					time = 0;
@@ -201,7 +201,7 @@ namespace VelmeLia
 				int worldIndex = (selectedWorld + i) % worldsActive;
 				// Each world sits 1/worldsActive further along the curves than the one before it.
 				// Example: with 4 worlds, 0, 0.25, 0.5 and 0.75.
-				float timeRelativeToWorld = time - ((float)i / (float)worldsActive);
+				float timeRelativeToWorld = time - ((float)i / worldsActive);
 				Vector3 pos = worlds[worldIndex].transform.localPosition;
 				Vector3 scale = worlds[worldIndex].transform.localScale;
 				
