@@ -376,7 +376,7 @@ namespace VelmeLia
 				}
 			}
 
-			mainCamera = GameObject.FindGameObjectWithTag ("MainCamera").GetComponent<CameraBehaviour> ();
+			cameraBehaviour = GameObject.FindGameObjectWithTag ("MainCamera").GetComponent<CameraBehaviour> ();
 			this.currentBoostCount = this.startBoostCount;
 			this.currentGravity = this.targetGravity;
 
@@ -395,7 +395,7 @@ namespace VelmeLia
 			}
 
 		}
-		private CameraBehaviour mainCamera;
+		private CameraBehaviour cameraBehaviour;
 		private UISprite accelerateButton;
 		private List<GameObject> thrusterEffects = new List<GameObject>();
 
@@ -529,7 +529,7 @@ namespace VelmeLia
 			Set3DModelData();
 			
 			
-			mainCamera.SetupCamera();
+			cameraBehaviour.SetupCamera();
 			EnableThrusterEffect(this._ValmebexPlayer.engineType);
 		}
 
